@@ -43,7 +43,7 @@ namespace WindowsFormsApplication1.kisisel_bilgilerDataSetTableAdapters
 
         // The connection string is the setting kisisel_bilgilerConnectionString of App.config. The first use
         // creates the table from kisisel_bilgiler.sql where the database does not have it yet.
-        internal SqliteConnection Connection
+        private SqliteConnection Connection
         {
             get
             {
@@ -126,7 +126,8 @@ namespace WindowsFormsApplication1.kisisel_bilgilerDataSetTableAdapters
             UpdateInsertDelete = 1
         }
 
-        // The form sets this false: no copy of the DataSet is kept, as each row is accepted once it is written.
+        // The form sets this false. UpdateAll keeps no copy either way: each row is accepted once it is
+        // written, and a failed update leaves the rows after it pending.
         public bool BackupDataSetBeforeUpdate { get; set; }
 
         public Kisi_BilgileriTableAdapter Kisi_BilgileriTableAdapter { get; set; }
