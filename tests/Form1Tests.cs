@@ -90,9 +90,14 @@ public class Form1Tests : IDisposable
         return form;
     }
 
+    private static ToolStripItemCollection Items(Form1 form)
+    {
+        return ((BindingNavigator)form.Controls["kisi_BilgileriBindingNavigator"]).Items;
+    }
+
     private static void Click(Form1 form, string item)
     {
-        ((BindingNavigator)form.Controls["kisi_BilgileriBindingNavigator"]).Items[item].PerformClick();
+        Items(form)[item].PerformClick();
         Application.DoEvents();
     }
 
@@ -109,9 +114,8 @@ public class Form1Tests : IDisposable
         {
             Assert.Equal(Value(box.Value, key), box.Key.Text);
         }
-        ToolStripItemCollection items = ((BindingNavigator)form.Controls["kisi_BilgileriBindingNavigator"]).Items;
-        Assert.Equal(position, items["bindingNavigatorPositionItem"].Text);
-        Assert.Equal("of " + count, items["bindingNavigatorCountItem"].Text);
+        Assert.Equal(position, Items(form)["bindingNavigatorPositionItem"].Text);
+        Assert.Equal("of " + count, Items(form)["bindingNavigatorCountItem"].Text);
     }
 
     private static void AssertStored(DataRow row, string key)
@@ -128,7 +132,7 @@ public class Form1Tests : IDisposable
         Form1 form = this.Start();
 
         Assert.All(Boxes(form).Keys, box => Assert.Equal("", box.Text));
-        Assert.Equal("of 0", ((BindingNavigator)form.Controls["kisi_BilgileriBindingNavigator"]).Items["bindingNavigatorCountItem"].Text);
+        Assert.Equal("of 0", Items(form)["bindingNavigatorCountItem"].Text);
         Assert.Empty(this.Stored());
     }
 
@@ -229,7 +233,8 @@ public class Form1Tests : IDisposable
         }
 
         Assert.ThrowsAny<DataException>(() => Click(form, "kisi_BilgileriBindingNavigatorSaveItem"));
-        Assert.Equal(new[] { "A" }, this.Stored().Keys);
-        AssertStored(this.Stored()["A"], "A");
+        Dictionary<string, DataRow> stored = this.Stored();
+        Assert.Equal(new[] { "A" }, stored.Keys);
+        AssertStored(stored["A"], "A");
     }
 }
