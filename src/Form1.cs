@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using WindowsFormsApplication1.kisisel_bilgilerDataSetTableAdapters;
 
-
-
 namespace WindowsFormsApplication1
 {
     public partial class Form1 : Form
